@@ -116,6 +116,9 @@ public class LaunchController : MonoBehaviour {
                     sceneCtrl.ChangeToMain();
                 }
             }
+        } else {
+            GameManager.manager.SetResolution(resolutions.value);
+            sceneCtrl.ChangeToMain();
         }
     }
 
