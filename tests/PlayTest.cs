@@ -75,9 +75,12 @@ public class PlayTest : HostTest
     }
 
     [Fact]
-    public void StarsByTurnsAndTheBestScoreKept() {
+    public void StarsByTurnsTheBestScoreKeptAndSent() {
+        int port = OnlineTest.FreePort();
+        using (ContestServer server = new ContestServer(port, "team", "token", "admin"))
         using (PlayScene scene = new PlayScene(4))
         using (Bot bot = new Bot("bot")) {
+            GameManager.manager.config.SetOnline("http://127.0.0.1:" + port, "admin", "contest", "league");
             scene.Receive(bot);
             int[] turns = { 3, 5, 6 };
             int[] stars = { 3, 2, 1 };
@@ -91,6 +94,8 @@ public class PlayTest : HostTest
                 Assert.Equal(stars[i] >= 2, scene.main.stageStar2.activeSelf);
                 Assert.True(scene.main.stageStar1.activeSelf);
                 Assert.Equal(3, GameManager.manager.GetScore(4));
+                Assert.Equal("Stage Clear!!\n게임 기록이 서버에 전송되었습니다.", scene.main.buttonClear.GetComponent<Text>().text);
+                Assert.Contains("\"point\":15", server.results[i]);
             }
         }
     }
