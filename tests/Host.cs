@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -23,6 +24,16 @@ public abstract class HostTest
     protected HostTest() {
         File.Delete(ConfigController.configPath);
         File.Delete(new ConfigController().teamPath);
+    }
+
+    // GameManager as a scene holds it, with the settings of an offline contest (the launch check lies before it).
+    public static GameManager Manager() {
+        GameObject managerObject = new GameObject("GameManager");
+        managerObject.AddComponent<GameManager>();
+        managerObject.SendMessage("Awake");
+        managerObject.SendMessage("Start");
+        GameManager.manager.config = new Config(true, 0, false, true, true);
+        return GameManager.manager;
     }
 
     // config.dat as the organisers issue it, with ConfigController's own AES scheme.

@@ -8,15 +8,6 @@ using Xunit;
 
 public class MenuTest : HostTest
 {
-    private static GameManager Manager() {
-        GameObject managerObject = new GameObject("GameManager");
-        managerObject.AddComponent<GameManager>();
-        managerObject.SendMessage("Awake");
-        managerObject.SendMessage("Start");
-        GameManager.manager.config = new Config(true, 0, false, true, true);
-        return GameManager.manager;
-    }
-
     private static MenuController Menu() {
         MenuController menu = new GameObject("Menu").AddComponent<MenuController>();
         menu.scoreBall = LaunchScene.Child("ScoreBall", menu.gameObject);

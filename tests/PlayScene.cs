@@ -15,11 +15,7 @@ public sealed class PlayScene : IDisposable
 
     public PlayScene(int mode) {
         SceneManager.LoadScene("Play");
-        GameObject managerObject = new GameObject("GameManager");
-        managerObject.AddComponent<GameManager>();
-        managerObject.SendMessage("Awake");
-        managerObject.SendMessage("Start");
-        GameManager.manager.SetMode(mode);
+        HostTest.Manager().SetMode(mode);
 
         foreach (FieldInfo field in typeof(MainController).GetFields()) {
             if (field.FieldType == typeof(GameObject)) {

@@ -25,7 +25,7 @@ public class PlayTest : HostTest
             Assert.Equal("64/64/120/120/-1/-1/-1/-1/-1/-1/", positions);
             bot.Send("9902/");
             Assert.Equal(positions, scene.Receive(bot));
-            while (positions.StartsWith("9909") == false) {
+            for (int shot = 0; shot < 10 && !positions.StartsWith("9909"); ++shot) {
                 bot.Send(Aim(positions, 1));
                 positions = scene.Receive(bot);
             }

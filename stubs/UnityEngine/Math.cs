@@ -52,10 +52,6 @@ namespace UnityEngine
         public override int GetHashCode() {
             return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
         }
-
-        public override string ToString() {
-            return "(" + x + ", " + y + ", " + z + ")";
-        }
     }
 
     public struct Quaternion
