@@ -45,24 +45,25 @@ public class MatchTest : HostTest
 
     [Fact]
     public void SpeedHomeAndReturnToTitle() {
-        PlayScene scene = new PlayScene(1);
-        scene.main.SetSpeed(5);
-        Assert.Equal(5f, Time.timeScale);
-        GameObject[] marks = { scene.main.btnSpeed1xb, scene.main.btnSpeed2xb, scene.main.btnSpeed3xb, scene.main.btnSpeed5xb, scene.main.btnSkipb };
-        Assert.Equal(new[] { false, false, false, true, false }, System.Array.ConvertAll(marks, m => m.activeSelf));
+        using (PlayScene scene = new PlayScene(1)) {
+            scene.main.SetSpeed(5);
+            Assert.Equal(5f, Time.timeScale);
+            GameObject[] marks = { scene.main.btnSpeed1xb, scene.main.btnSpeed2xb, scene.main.btnSpeed3xb, scene.main.btnSpeed5xb, scene.main.btnSkipb };
+            Assert.Equal(new[] { false, false, false, true, false }, System.Array.ConvertAll(marks, m => m.activeSelf));
 
-        scene.main.PressHome();
-        Assert.Equal(0f, Time.timeScale);
-        Assert.Equal("정말 종료하시겠습니까?", scene.main.popupMessage.GetComponent<Text>().text);
-        Assert.True(scene.main.buttonYes.activeSelf && scene.main.buttonNo.activeSelf);
-        scene.main.ClosePopup();
-        Assert.Equal(5f, Time.timeScale);
-        Assert.False(scene.main.popupBody.activeSelf);
+            scene.main.PressHome();
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal("정말 종료하시겠습니까?", scene.main.popupMessage.GetComponent<Text>().text);
+            Assert.True(scene.main.buttonYes.activeSelf && scene.main.buttonNo.activeSelf);
+            scene.main.ClosePopup();
+            Assert.Equal(5f, Time.timeScale);
+            Assert.False(scene.main.popupBody.activeSelf);
 
-        scene.main.ReturnToTitle();
-        Assert.Equal("Main", SceneManager.GetActiveScene().name);
-        TcpListener listener = new TcpListener(IPAddress.Any, 1447);
-        listener.Start();
-        listener.Stop();
+            scene.main.ReturnToTitle();
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
+            TcpListener listener = new TcpListener(IPAddress.Any, 1447);
+            listener.Start();
+            listener.Stop();
+        }
     }
 }
