@@ -51,13 +51,13 @@ public class MenuTest : HostTest
 
     [Fact]
     public void SendButtonPostsTheScoreWithItsHashOrSaysItFailed() {
-        int port = OnlineTest.FreePort();
         GameManager manager = Manager();
-        manager.config.SetOnline("http://127.0.0.1:" + port, "admin", "contest", "league");
         manager.team.SetTeam("team", "token");
         manager.SetScore(6, 3);
         MenuController menu = Menu();
-        using (ContestServer server = new ContestServer(port, "team", "token", "admin")) {
+        string url;
+        using (ContestServer server = OnlineTest.Server(out url)) {
+            manager.config.SetOnline(url, "admin", "contest", "league");
             menu.ClickSendScoreButton();
             Assert.Equal("기록이 서버에 전송되었습니다.", menu.sendResult.text);
             byte[] hash = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("contest,league,[team,token,18],"));

@@ -8,12 +8,14 @@ using Xunit;
 
 public class OnlineTest : HostTest
 {
-    public static int FreePort() {
+    // The contest server stand-in on a free loopback port, knowing team "team" with "token", and "admin".
+    public static ContestServer Server(out string url) {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        return port;
+        url = "http://127.0.0.1:" + port;
+        return new ContestServer(port, "team", "token", "admin");
     }
 
     // The launch screen, refused for want of config.dat, then given the settings a test needs behind that check.
@@ -34,8 +36,8 @@ public class OnlineTest : HostTest
 
     [Fact]
     public void OnlineEnterSignsTheTeamInSavesItAndLoadsMain() {
-        string url = "http://127.0.0.1:" + FreePort();
-        using (new ContestServer(int.Parse(url.Split(':')[2]), "team", "token", "admin")) {
+        string url;
+        using (Server(out url)) {
             LaunchScene scene = Launch(url);
             scene.launch.resolution.GetComponentInChildren<Dropdown>().value = 2;
             Enter(scene, "team", "token");
@@ -47,8 +49,8 @@ public class OnlineTest : HostTest
 
     [Fact]
     public void OnlineEnterRefusedShowsRetryAndATestIdEnters() {
-        string url = "http://127.0.0.1:" + FreePort();
-        using (new ContestServer(int.Parse(url.Split(':')[2]), "team", "token", "admin")) {
+        string url;
+        using (Server(out url)) {
             LaunchScene scene = Launch(url);
             Enter(scene, "", "token");
             Assert.StartsWith("온라인 인증에 실패했습니다.", scene.launch.messageBox.GetComponentInChildren<Text>().text);
@@ -95,9 +97,8 @@ public class OnlineTest : HostTest
 
     [Fact]
     public void ConnectionTestAndPostTestReachTheServer() {
-        int port = FreePort();
-        string url = "http://127.0.0.1:" + port;
-        using (ContestServer server = new ContestServer(port, "team", "token", "admin")) {
+        string url;
+        using (ContestServer server = Server(out url)) {
             OnlineController online = new OnlineController();
             Assert.Equal("result ok", online.ConnectionTest(url, "admin", "contest", "league"));
             Assert.NotEqual("result ok", online.ConnectionTest(url, "wrong", "contest", "league"));

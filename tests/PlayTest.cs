@@ -76,11 +76,11 @@ public class PlayTest : HostTest
 
     [Fact]
     public void StarsByTurnsTheBestScoreKeptAndSent() {
-        int port = OnlineTest.FreePort();
-        using (ContestServer server = new ContestServer(port, "team", "token", "admin"))
+        string url;
+        using (ContestServer server = OnlineTest.Server(out url))
         using (PlayScene scene = new PlayScene(4))
         using (Bot bot = new Bot("bot")) {
-            GameManager.manager.config.SetOnline("http://127.0.0.1:" + port, "admin", "contest", "league");
+            GameManager.manager.config.SetOnline(url, "admin", "contest", "league");
             scene.Receive(bot);
             int[] turns = { 3, 5, 6 };
             int[] stars = { 3, 2, 1 };
