@@ -31,6 +31,7 @@ public class OnlineTest : HostTest
     private static void Enter(LaunchScene scene, string teamId, string teamToken) {
         scene.launch.idInputfield.text = teamId;
         scene.launch.tokenInputfield.text = teamToken;
+        scene.launch.tokenInputfield.textComponent.text = new string('*', teamToken.Length); // a password field shows stars
         scene.launch.ClickEnterButton();
     }
 
@@ -63,6 +64,7 @@ public class OnlineTest : HostTest
             Enter(scene, "DisplayMode", "");
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
             Assert.Equal(100, GameManager.manager.GetCurrentScore());
+            Assert.Equal(1600, GameManager.manager.GetResolution().width);
             Assert.False(File.Exists(new ConfigController().teamPath));
         }
     }

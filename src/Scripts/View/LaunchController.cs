@@ -81,8 +81,8 @@ public class LaunchController : MonoBehaviour {
     public void ClickEnterButton() {
         //Only in online , team Info has to be added
         Dropdown resolutions = resolution.GetComponentInChildren<Dropdown>();
-        string teamId = idInputfield.GetComponentInChildren<Text>().text;
-        string teamToken = tokenInputfield.GetComponentInChildren<Text>().text;
+        string teamId = idInputfield.text;
+        string teamToken = tokenInputfield.text;
         Debug.Log("teamId: "+teamId);
         GameManager manager = GameManager.manager;
 
@@ -97,6 +97,8 @@ public class LaunchController : MonoBehaviour {
                 messageBox.SetActive(true);
                 retryButton.SetActive(true);
             } else {
+                int option = resolutions.value;
+                GameManager.manager.SetResolution(option);
                 if (manager.GetTestLevel() == 3) {
                     Debug.Log("Tournament Table Selected.");
                     sceneCtrl.ChangeToTournament();
@@ -108,8 +110,6 @@ public class LaunchController : MonoBehaviour {
                             manager.SetScore(i, 3);
                         }
                     } else {
-                        int option = resolutions.value;
-                        GameManager.manager.SetResolution(option);
                         GameManager.manager.team.SetTeam(teamId, teamToken);
                         configCtrl.SaveTeamInfo();
                     }
