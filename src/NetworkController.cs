@@ -90,9 +90,9 @@ public class NetworkController
     private void DataReceived1(IAsyncResult ar)
     {
         AsyncObject obj = (AsyncObject)ar.AsyncState;
-        String text = Encoding.UTF8.GetString(obj.buffer);
-        obj.ClearBuffer();
         int received = client1.EndReceive(ar);
+        String text = Encoding.UTF8.GetString(obj.buffer, 0, received);
+        obj.ClearBuffer();
 
         Debug.Log("Player 1 Data Received: " + text);
         string[] items = text.Split('/');
@@ -139,9 +139,9 @@ public class NetworkController
     private void DataReceived2(IAsyncResult ar)
     {
         AsyncObject obj = (AsyncObject)ar.AsyncState;
-        String text = Encoding.UTF8.GetString(obj.buffer);
-        obj.ClearBuffer();
         int received = client2.EndReceive(ar);
+        String text = Encoding.UTF8.GetString(obj.buffer, 0, received);
+        obj.ClearBuffer();
 
         Debug.Log("Player 2 Data Received: " + text);
         string[] items = text.Split('/');

@@ -14,12 +14,14 @@ public class MatchTest : HostTest
             Assert.Equal("싸피봇(소스코드)을 실행하세요.", scene.main.txtPlayer1.text);
             using (Bot bot1 = new Bot("one")) {
                 Assert.True(scene.RunUntil(() => scene.main.txtPlayer2.text == "싸피봇(소스코드)을 실행하세요."));
-                Assert.StartsWith("one", scene.main.txtPlayer1.text);
+                Assert.Equal("one", scene.main.txtPlayer1.text);
                 using (Bot bot2 = new Bot("two")) {
                     Assert.True(scene.RunUntil(() => scene.main.popupBody.activeSelf));
                     Assert.Equal("선 플레이어를 선택하세요.", scene.main.popupMessage.GetComponent<Text>().text);
+                    Assert.Equal("two", scene.main.txtPlayer2.text);
                     scene.main.PlayerSelected(2);
                     Assert.StartsWith("64/64/190/64/", bot2.Read());
+                    Assert.Same(scene.main.sprPlater2[1], scene.main.boxPlayer2.sprite);
 
                     bot2.Send("90/40/"); // hits ball 1, pockets nothing: the turn passes
                     scene.Receive(bot1);

@@ -25,7 +25,8 @@ public sealed class PlayScene : IDisposable
                 field.SetValue(main, add.Invoke(new GameObject(field.Name), null));
             }
         }
-        main.sprPlater1 = main.sprPlater2 = new[] { new Sprite(), new Sprite() };
+        main.sprPlater1 = new[] { new Sprite(), new Sprite() };
+        main.sprPlater2 = new[] { new Sprite(), new Sprite() };
         main.mainCamera.AddComponent<AudioSource>();
         main.popupMessage.AddComponent<Text>();
         main.buttonClear.AddComponent<Text>();

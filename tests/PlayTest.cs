@@ -33,7 +33,7 @@ public class PlayTest : HostTest
             Assert.True(scene.main.popupBody.activeSelf && scene.main.stageStars.activeSelf);
             Assert.True(scene.main.stageStar3.activeSelf);
             Assert.Equal(3, GameManager.manager.GetScore(1));
-            Assert.Equal("bot", MainController.player1.GetInfo().TrimEnd('\0'));
+            Assert.Equal("bot", MainController.player1.GetInfo());
         }
     }
 

@@ -641,7 +641,7 @@ public class MainController : MonoBehaviour
         if (currentPlayer == 1)
         {
             boxPlayer1.sprite = sprPlater1[1];
-            boxPlayer2.sprite = sprPlater1[0];
+            boxPlayer2.sprite = sprPlater2[0];
             WriteLog("Send Ball Postition to Player1: " + ballPostition);
             // 상대 플레이어에게 턴을 넘김
             this.netCtrl.SendToPlayer1(ballPostition);
@@ -649,7 +649,7 @@ public class MainController : MonoBehaviour
         else if (currentPlayer == 2)
         {
             boxPlayer1.sprite = sprPlater1[0];
-            boxPlayer2.sprite = sprPlater1[1];
+            boxPlayer2.sprite = sprPlater2[1];
             WriteLog("Send Ball Postition to Player2: " + ballPostition);
             // 상대 플레이어에게 턴을 넘김
             this.netCtrl.SendToPlayer2(ballPostition);
