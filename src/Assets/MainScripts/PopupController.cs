@@ -112,16 +112,16 @@ public class PopupController
     readonly int[] points = new int[7] { 0, 5, 5, 5, 5, 6, 6 };
     int currentScore;
     int GetCurrentScore() {
-        int[] balls = GameManager.manager.GetScores();
+        int[] scores = GameManager.manager.GetScores();
         int score = 0;
         for (int i = 1; i < points.Length; i++) {
-            score += points[i] * balls[i];
+            score += points[i] * scores[i];
         }
         if (score >= 96) { score = 100; }
         return score;
     }
 
-    public void FInishGame(int winner) {
+    public void FinishGame(int winner) {
         Text msgComponent = popupMessage.GetComponentInChildren<Text>();
         string message = "Player " + winner + "의 승리입니다.";
         msgComponent.text = message;

@@ -52,7 +52,7 @@ public class GameManager : MonoBehaviour
     }
     
     // Get Current State
-    public State GetCurrentStage() {
+    public State GetCurrentState() {
         return currentState;
     }
 

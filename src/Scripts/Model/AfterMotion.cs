@@ -25,7 +25,7 @@ public class AfterMotion : MotionAbstract
             }
         }
 
-        // ReadMotion when none of balls are moving
+        // ReadyMotion when none of balls are moving
         if (whiteBall.GetComponent<Rigidbody>().velocity != Vector3.zero) {
             return;
         }

@@ -15,10 +15,10 @@ public struct Config
     public DateTime startDate;
     public DateTime endDate;
 
-    public Config(bool isStageOn, int difficulty, bool isOnilne, bool isNPC, bool isLimited) {
+    public Config(bool isStageOn, int difficulty, bool isOnline, bool isNPC, bool isLimited) {
         this.isStageOn = isStageOn;
         this.difficulty = difficulty;
-        isOnline = isOnilne;
+        this.isOnline = isOnline;
         this.isNPC = isNPC;
         this.isLimited = isLimited;
         apiUrl = "";

@@ -155,7 +155,7 @@ public class MainController : MonoBehaviour
                 this.ball3.SetActive(false);
                 this.ball4.SetActive(false);
                 MainController.ballsActive = new int[] {1, 1, 0, 0, 0};
-                DIsplayGuide("1번 공을 맞혀 포켓에 넣으세요.\n\n★★★\t1턴 이내 시도하여 성공 시\n★★\t\t2턴 이내 시도하여 성공 시\n★\t\t\t3턴 이상 시도하여 성공 시");
+                DisplayGuide("1번 공을 맞혀 포켓에 넣으세요.\n\n★★★\t1턴 이내 시도하여 성공 시\n★★\t\t2턴 이내 시도하여 성공 시\n★\t\t\t3턴 이상 시도하여 성공 시");
                 break;
             case 2:
                 this.whiteBall.transform.position = new Vector3(64.0f, HEIGHT, 64.0f);
@@ -165,7 +165,7 @@ public class MainController : MonoBehaviour
                 this.ball3.SetActive(false);
                 this.ball4.SetActive(false);
                 MainController.ballsActive = new int[] { 1, 1, 0, 0, 0 };
-                DIsplayGuide("1번 공을 맞혀 포켓에 넣으세요.\n\n★★★\t1턴 이내 시도하여 성공 시\n★★\t\t2턴 이내 시도하여 성공 시\n★\t\t\t3턴 이상 시도하여 성공 시");
+                DisplayGuide("1번 공을 맞혀 포켓에 넣으세요.\n\n★★★\t1턴 이내 시도하여 성공 시\n★★\t\t2턴 이내 시도하여 성공 시\n★\t\t\t3턴 이상 시도하여 성공 시");
                 break;
             case 3:
                 this.whiteBall.transform.position = new Vector3(64.0f, HEIGHT, 64.0f);
@@ -176,7 +176,7 @@ public class MainController : MonoBehaviour
                 this.ball3.SetActive(false);
                 this.ball4.SetActive(false);
                 MainController.ballsActive = new int[] { 1, 1, 1, 0, 0 };
-                DIsplayGuide("1번 공과 2번 공을 포켓에 넣으세요.\n\n★★★\t2턴 이내 시도하여 성공 시\n★★\t\t4턴 이내 시도하여 성공 시\n★\t\t\t5턴 이상 시도하여 성공 시");
+                DisplayGuide("1번 공과 2번 공을 포켓에 넣으세요.\n\n★★★\t2턴 이내 시도하여 성공 시\n★★\t\t4턴 이내 시도하여 성공 시\n★\t\t\t5턴 이상 시도하여 성공 시");
                 break;
             case 4:
                 this.whiteBall.transform.position = new Vector3(64.0f, HEIGHT, 64.0f);
@@ -188,7 +188,7 @@ public class MainController : MonoBehaviour
                 this.ball3.SetActive(true);
                 this.ball4.SetActive(false);
                 MainController.ballsActive = new int[] { 1, 1, 1, 1, 0 };
-                DIsplayGuide("1 ~ 3번 공을 모두 포켓에 넣으세요.\n\n★★★\t3턴 이내 시도하여 성공 시\n★★\t\t5턴 이내 시도하여 성공 시\n★\t\t\t6턴 이상 시도하여 성공 시");
+                DisplayGuide("1 ~ 3번 공을 모두 포켓에 넣으세요.\n\n★★★\t3턴 이내 시도하여 성공 시\n★★\t\t5턴 이내 시도하여 성공 시\n★\t\t\t6턴 이상 시도하여 성공 시");
                 break;
             case 5:
                 this.whiteBall.transform.position = new Vector3(64.0f, HEIGHT, 64.0f);
@@ -201,7 +201,7 @@ public class MainController : MonoBehaviour
                 this.ball3.SetActive(true);
                 this.ball4.SetActive(true);
                 MainController.ballsActive = new int[] { 1, 1, 0, 0, 0 };
-                DIsplayGuide("1번 공을 포켓에 넣으세요.\n\n★★★\t4턴 이내 시도하여 성공 시\n★★\t\t6턴 이내 시도하여 성공 시\n★\t\t\t7턴 이상 시도하여 성공 시");
+                DisplayGuide("1번 공을 포켓에 넣으세요.\n\n★★★\t4턴 이내 시도하여 성공 시\n★★\t\t6턴 이내 시도하여 성공 시\n★\t\t\t7턴 이상 시도하여 성공 시");
                 break;
             case 6:
                 this.whiteBall.transform.position = new Vector3(64.0f, HEIGHT, 64.0f);
@@ -214,7 +214,7 @@ public class MainController : MonoBehaviour
                 this.ball3.SetActive(true);
                 this.ball4.SetActive(true);
                 MainController.ballsActive = new int[] { 1, 1, 1, 1, 1 };
-                DIsplayGuide("1 ~ 4번 공을 모두 포켓에 넣으세요.\n\n★★★\t8턴 이내 시도하여 성공 시\n★★\t\t10턴 이내 시도하여 성공 시\n★\t\t\t11턴 이상 시도하여 성공 시");
+                DisplayGuide("1 ~ 4번 공을 모두 포켓에 넣으세요.\n\n★★★\t8턴 이내 시도하여 성공 시\n★★\t\t10턴 이내 시도하여 성공 시\n★\t\t\t11턴 이상 시도하여 성공 시");
                 break;
             default:
                 this.whiteBall.transform.position = new Vector3(64.0f, HEIGHT, 64.0f);
@@ -450,7 +450,7 @@ public class MainController : MonoBehaviour
     /// 화면 우측 상단에 안내문을 출력합니다.
     /// </summary>
     /// <param name="txt"> 출력할 문자열 </param>
-    public void DIsplayGuide(string txt)
+    public void DisplayGuide(string txt)
     {
         txtMsg.text = txt;
         textGuide.SetActive(true);
@@ -587,15 +587,15 @@ public class MainController : MonoBehaviour
         }
 
         // 소켓 전송용 공 위치 문자열 생성
-        string ballPostition =
+        string ballPosition =
             Math.Round(whiteBall.transform.position.x) + "/" + Math.Round(whiteBall.transform.position.z);
         if (ballsActive[1] == 0)
         {
-            ballPostition += "/-1/-1";
+            ballPosition += "/-1/-1";
         }
         else
         {
-            ballPostition += "/"
+            ballPosition += "/"
                              + Math.Round(ball1.transform.position.x)
                              + "/"
                              + Math.Round(ball1.transform.position.z);
@@ -603,11 +603,11 @@ public class MainController : MonoBehaviour
 
         if (ballsActive[2] == 0)
         {
-            ballPostition += "/-1/-1";
+            ballPosition += "/-1/-1";
         }
         else
         {
-            ballPostition += "/"
+            ballPosition += "/"
                              + Math.Round(ball2.transform.position.x)
                              + "/"
                              + Math.Round(ball2.transform.position.z);
@@ -615,11 +615,11 @@ public class MainController : MonoBehaviour
 
         if (ballsActive[3] == 0)
         {
-            ballPostition += "/-1/-1";
+            ballPosition += "/-1/-1";
         }
         else
         {
-            ballPostition += "/"
+            ballPosition += "/"
                              + Math.Round(ball3.transform.position.x)
                              + "/"
                              + Math.Round(ball3.transform.position.z);
@@ -627,11 +627,11 @@ public class MainController : MonoBehaviour
 
         if (ballsActive[4] == 0)
         {
-            ballPostition += "/-1/-1/";
+            ballPosition += "/-1/-1/";
         }
         else
         {
-            ballPostition += "/"
+            ballPosition += "/"
                              + Math.Round(ball4.transform.position.x)
                              + "/"
                              + Math.Round(ball4.transform.position.z)
@@ -642,17 +642,17 @@ public class MainController : MonoBehaviour
         {
             boxPlayer1.sprite = sprPlater1[1];
             boxPlayer2.sprite = sprPlater2[0];
-            WriteLog("Send Ball Postition to Player1: " + ballPostition);
+            WriteLog("Send Ball Postition to Player1: " + ballPosition);
             // 상대 플레이어에게 턴을 넘김
-            this.netCtrl.SendToPlayer1(ballPostition);
+            this.netCtrl.SendToPlayer1(ballPosition);
         }
         else if (currentPlayer == 2)
         {
             boxPlayer1.sprite = sprPlater1[0];
             boxPlayer2.sprite = sprPlater2[1];
-            WriteLog("Send Ball Postition to Player2: " + ballPostition);
+            WriteLog("Send Ball Postition to Player2: " + ballPosition);
             // 상대 플레이어에게 턴을 넘김
-            this.netCtrl.SendToPlayer2(ballPostition);
+            this.netCtrl.SendToPlayer2(ballPosition);
         }
     }
 
@@ -782,7 +782,7 @@ public class MainController : MonoBehaviour
         {
             if (mode == 0)
             {
-                popup.FInishGame(currentPlayer);
+                popup.FinishGame(currentPlayer);
             }
         }
     }
