@@ -24,7 +24,7 @@ public class ComputerPlayer
     
     public void ReceiveData()
     {
-        mainSock.BeginReceive(obj1.buffer, 0, 1024, SocketFlags.None, new AsyncCallback(DataReceived), obj1);
+        mainSock.BeginReceive(obj1.buffer, 0, obj1.bufferSize, SocketFlags.None, new AsyncCallback(DataReceived), obj1);
     }
     
     public void DataReceived(IAsyncResult ar)
@@ -84,18 +84,18 @@ public class ComputerPlayer
             {
                 if (whiteBallY <= targetBallY)
                 {
-                    angle = (float)1.0 + (Mathf.Atan2(targetBallX - whiteBallX, targetBallY - whiteBallY) * 180f / 3.1415927f);
+                    angle = 1f + (Mathf.Atan2(targetBallX - whiteBallX, targetBallY - whiteBallY) * 180f / Mathf.PI);
                 } else
                 {
-                    angle = (float)91.0 + (Mathf.Atan2(whiteBallY - targetBallY, targetBallX - whiteBallX) * 180f / 3.1415927f);
+                    angle = 91f + (Mathf.Atan2(whiteBallY - targetBallY, targetBallX - whiteBallX) * 180f / Mathf.PI);
                 }
             // 오른쪽 상단
             } else if (whiteBallY <= targetBallY)
             {
-                angle = (float)271.0 + (Mathf.Atan2(targetBallY - whiteBallY, whiteBallX - targetBallX) * 180 / 3.1415927f);
+                angle = 271f + (Mathf.Atan2(targetBallY - whiteBallY, whiteBallX - targetBallX) * 180 / Mathf.PI);
             // 오른쪽 하단
             } else {
-                angle = (float)181.0 + (Mathf.Atan2(whiteBallX - targetBallX, whiteBallY - targetBallY) * 180 / 3.1415927f);
+                angle = 181f + (Mathf.Atan2(whiteBallX - targetBallX, whiteBallY - targetBallY) * 180 / Mathf.PI);
             }
             
 

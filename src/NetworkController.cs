@@ -81,7 +81,7 @@ public class NetworkController
 
     public void ReceiveFromPlayer1()
     {
-        client1.BeginReceive(obj1.buffer, 0, 1024, SocketFlags.None, new AsyncCallback(DataReceived1), obj1);
+        client1.BeginReceive(obj1.buffer, 0, obj1.bufferSize, SocketFlags.None, new AsyncCallback(DataReceived1), obj1);
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ public class NetworkController
 
     public void ReceiveFromPlayer2()
     {
-        client2.BeginReceive(obj2.buffer, 0, 1024, SocketFlags.None, new AsyncCallback(DataReceived2), obj2);
+        client2.BeginReceive(obj2.buffer, 0, obj2.bufferSize, SocketFlags.None, new AsyncCallback(DataReceived2), obj2);
     }
 
     /// <summary>

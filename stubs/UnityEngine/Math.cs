@@ -82,6 +82,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float PI = (float)Math.PI;
+
         public static float Atan2(float y, float x) {
             return (float)Math.Atan2(y, x);
         }

@@ -67,8 +67,7 @@ public class PopupController
 
     public void ClearStage(int stars) {
         Text msgComponent = popupMessage.GetComponentInChildren<Text>();
-        string savingData = "";
-        msgComponent.text = savingData;
+        msgComponent.text = "";
         
         stageStar1.SetActive(false);
         stageStar2.SetActive(false);

@@ -82,7 +82,6 @@ public class GameManager : MonoBehaviour
 
     // Get Total Score
     public int GetCurrentScore() {
-        int[] scores = GetScores();
         int count = 0;
         for (int i=1; i<points.Length; ++i) {
             count += points[i]*scores[i];

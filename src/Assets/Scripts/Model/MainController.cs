@@ -309,7 +309,7 @@ public class MainController : MonoBehaviour
     public void SetSpeed(int x)
     {
         this.gameSpeed = x;
-        Time.timeScale = (float)x;
+        Time.timeScale = x;
         buttonSpeed.SetActive(true);
         if (x == 1)
         {
