@@ -90,6 +90,9 @@ public class LaunchController : MonoBehaviour {
             manager.SetScore(0, 1);
         }
 
+        int option = resolutions.value;
+        GameManager.manager.SetResolution(option);
+
         if (manager.config.isOnline) {
             if (!configCtrl.Authenticate(teamId, teamToken)) {
                 SetMessage("온라인 인증에 실패했습니다.\n1. 인증 키가 올바른지 확인하십시오.\n2. 인터넷 연결 상태가 정상인지 확인하십시오.");
@@ -97,8 +100,6 @@ public class LaunchController : MonoBehaviour {
                 messageBox.SetActive(true);
                 retryButton.SetActive(true);
             } else {
-                int option = resolutions.value;
-                GameManager.manager.SetResolution(option);
                 if (manager.GetTestLevel() == 3) {
                     Debug.Log("Tournament Table Selected.");
                     sceneCtrl.ChangeToTournament();
@@ -117,7 +118,6 @@ public class LaunchController : MonoBehaviour {
                 }
             }
         } else {
-            GameManager.manager.SetResolution(resolutions.value);
             sceneCtrl.ChangeToMain();
         }
     }
